@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public enum ArrowDirection { left, right };
+
+public delegate void FadeCallback ();

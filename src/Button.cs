@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public enum ButtonState { normal, hover, armed };
+
+public delegate void EndCallback ();
