@@ -71,7 +71,7 @@ public class GUIArrowMobile : MonoBehaviour
 		if(buttonActive) {
         	SetState (ButtonState.hover);
 			// Movement starts on hover, not only on press.
-			if(arrow == ArrowDirection.Left) {
+			if(arrow == ArrowDirection.left) {
 				player.input.SetMove(-1);
 			} else {
 				player.input.SetMove(1);
@@ -91,7 +91,7 @@ public class GUIArrowMobile : MonoBehaviour
 	{
 		if(buttonActive) {
 			SetState (ButtonState.armed);
-			if(arrow == ArrowDirection.Left) {
+			if(arrow == ArrowDirection.left) {
 				player.input.SetMove(-1);
 			} else {
 				player.input.SetMove(1);

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class GUIUtil
 {
-	public static void DrawOutline (Rect position, string text, GUIStyle style, Color outColor, int border)
+	public static void DrawOutline (Rect position, string text, GUIStyle style, Color outColor, int border = 1)
 	{
         Color textColor = style.normal.textColor;
         style.normal.textColor = outColor;

@@ -52,6 +52,7 @@ public class LevelSelectScreen : BehaviourBase
 		int levelNum = 0;
 		for (; levelNum <= numLevels; levelNum++) {
 			Level level = scene.GetLevel (levelNum);
+			level.Stars = GameSave.Inst.GetStars (scene.Name, levelNum);
 			
 			string goName = "level" + (levelNum + 1);
 			Transform go = transform.Find (goName);

@@ -1,0 +1,19 @@
+/*
+ * Stands in for Unity's standard asset SmoothLookAt (a camera script): turns its object smoothly
+ * toward target.
+ */
+using UnityEngine;
+
+public class SmoothLookAt : MonoBehaviour
+{
+	public Transform target;
+	public float damping = 6.0f;
+
+	void LateUpdate()
+	{
+		if (target != null) {
+			Quaternion look = Quaternion.LookRotation(target.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * damping);
+		}
+	}
+}
