@@ -16,6 +16,18 @@ public static partial class Scenes
 			return;
 		registered = true;
 		Engine.AddScene("MenuScreen", MenuScreen);
+		Engine.AddScene("LevelSelectScreen", LevelSelectScreen);
+		Engine.AddScene("Transition", Transition);
+		Engine.AddScene("Transition2", Transition);
+		Engine.AddScene("Transition3", Transition);
+		Engine.AddScene("Tutorial1", Tutorial);
+		Engine.AddScene("Level1", Level);
+		Engine.AddScene("Level2", Level);
+		Engine.AddScene("Level3", Level);
+		Engine.AddScene("WinScreen", WinScreen);
+		Engine.AddScene("LoseScreen", LoseScreen);
+		Engine.AddScene("Comic", Comic);
+		Engine.AddScene("EndingComic", EndingComic);
 	}
 
 	// Helpers

@@ -68,7 +68,7 @@ public class CharacterControl : BehaviourBase
 		var bordedLevel = FindObjectOfType(typeof(LevelState)) as LevelState;
 		if (bordedLevel != null && bordedLevel.enabled)
 		{
-			input = new WebPlayerInput(fireButton);
+			input = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? (PlayerInput)new MobilePlayerInput(fireButton) : new WebPlayerInput(fireButton);
 			bordedEnabled = true;
 		}
 		else

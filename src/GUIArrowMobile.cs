@@ -2,7 +2,7 @@
  * Turns an on-screen arrow into a movement control: Unity mouse events on its collider set the
  * player's move input to -1 for a left arrow, to 1 otherwise, and back to 0. Visual feedback
  * either scales the object or swaps its texture, as chosen in SetButtonTexture. The arrow hides
- * itself at Start and only reacts while buttonActive is true.
+ * itself at Start unless the player takes mobile input, and only reacts while buttonActive is true.
  */
 using UnityEngine;
 
@@ -61,9 +61,8 @@ public class GUIArrowMobile : MonoBehaviour
         SetState (ButtonState.normal);
 		player = (CharacterControl) GameObject.FindObjectOfType(typeof(CharacterControl));
 		
-		// The arrow is deactivated right after the player is found, so something else must
-		// activate it before it receives input.
-		gameObject.SetActive(false);
+		// The arrow stays active only when the player takes mobile input.
+		gameObject.SetActive(player.input is MobilePlayerInput);
 	}
 
 	public virtual void OnMouseEnter ()
