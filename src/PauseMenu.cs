@@ -60,6 +60,7 @@ public class PauseMenu : BehaviourBase
 	public void OnPauseUpdate ()
 	{
 		state.time += Time.realtimeSinceStartup - lastRealTime;
+		lastRealTime = Time.realtimeSinceStartup;
 	}
 	
 	public void FadeOut ()

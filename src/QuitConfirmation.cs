@@ -38,6 +38,7 @@ public class QuitConfirmation : BehaviourBase
 	public void OnPauseUpdate ()
 	{
 		state.time += Time.realtimeSinceStartup - lastRealTime;
+		lastRealTime = Time.realtimeSinceStartup;
 	}
 	
 	public void FadeOut ()
