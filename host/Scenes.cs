@@ -80,13 +80,14 @@ public static partial class Scenes
 		return camera;
 	}
 
-	internal static void Music(string clip)
+	internal static Music Music(string clip)
 	{
 		GameObject music = Obj("Music");
-		music.AddComponent<Music>();
+		Music component = music.AddComponent<Music>();
 		AudioSource source = music.AddComponent<AudioSource>();
 		source.clip = Clip(clip, 60);
 		source.loop = true;
+		return component;
 	}
 
 	// Scenes
@@ -99,8 +100,8 @@ public static partial class Scenes
 
 		GameObject title = Plane("title", null, null);
 		title.AddComponent<SetRelativePositionInEditor>().screenPos = new Vector2(0.5f, 0.8f);
-		title.AddComponent<GUIPlaneImage>().mTexture = Tex("title", 512, 128);
 		title.AddComponent<GUIElementEntrance>().startingOffset = GUIElementEntrance.Positions.UP;
+		title.AddComponent<GUIPlaneImage>().mTexture = Tex("title", 512, 128);
 
 		GameObject menu = Obj("MenuScreen");
 		Anim(menu, "Take 001", 1);
