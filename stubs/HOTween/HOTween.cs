@@ -67,8 +67,10 @@ namespace Holoville.HOTween
 			FieldInfo f = p == null ? target.GetType().GetField(name, flags) : null;
 			if (p == null && f == null)
 				throw new ArgumentException("HOTween: " + target.GetType().Name + " has no property or field " + name);
-			object from = p != null ? p.GetValue(target) : f.GetValue(target);
+			object from = null;
 			return t => {
+				// The start value is read when the tween starts (its first update), as HOTween does.
+				if (from == null) from = p != null ? p.GetValue(target) : f.GetValue(target);
 				object v = Lerp(from, to, t);
 				if (p != null) p.SetValue(target, v); else f.SetValue(target, v);
 			};
