@@ -119,12 +119,14 @@ public class Session
 			output.AppendLine("buttons: " + (buttons = active));
 	}
 
+	static string Describe(Texture t) { return t.name + " " + t.width + "x" + t.height; }
+
 	void Show(GameObject go)
 	{
 		Transform t = go.transform;
 		output.AppendLine(go.name + (go.activeSelf ? " active" : " inactive") + " at " + t.position + " scale " + t.localScale);
 		if (go.renderer != null)
-			output.AppendLine("  renderer " + (go.renderer.enabled ? "on" : "off") + ", texture " + (go.renderer.material.mainTexture == null ? "none" : go.renderer.material.mainTexture.name));
+			output.AppendLine("  renderer " + (go.renderer.enabled ? "on" : "off") + ", texture " + (go.renderer.material.mainTexture == null ? "none" : Describe(go.renderer.material.mainTexture)));
 		foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
 			output.AppendLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
 	}
