@@ -42,7 +42,9 @@ public class MenuTests
 		GameSave.Inst.SetStars("Park", 0, 3);
 		GameSave.Inst.SetHighScore("Park", 0, 500);
 		GameSave.Inst.SetLastUnlockedLevel("Park", 1);
-		session.Run("frames 1", "click btn_clear", "frames 10", "click btn_cancel");
+		session.Run("frames 1", "click btn_play", "frames 5", "click btn_back", "frames 5");
+		Assert.Equal(3, SceneManager.Inst.CurrentScene.GetLevel(0).Stars);
+		session.Run("click btn_clear", "frames 10", "click btn_cancel");
 		Assert.Null(GameObject.Find("ClearConfirmation"));
 		Assert.True(GameObject.Find("MenuScreen").animation.isPlaying);
 		Assert.Equal(3, GameSave.Inst.GetStars("Park", 0));
