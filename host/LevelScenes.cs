@@ -36,7 +36,20 @@ public static partial class Scenes
 		manager.sneaker = sneaker.transform;
 		manager.cameraSneaker = cam;
 		Targets();
+		Arrows();
 		return state;
+	}
+
+	/// <summary>The on-screen arrows: they stay only where the player takes mobile input.</summary>
+	static void Arrows()
+	{
+		foreach (ArrowDirection direction in new[] { ArrowDirection.left, ArrowDirection.right }) {
+			GameObject arrow = Plane("arrow_" + direction, null, Tex("arrow_" + direction), direction == ArrowDirection.left ? -4 : 4, 96);
+			arrow.AddComponent<BoxCollider>();
+			GUIArrowMobile mobile = arrow.AddComponent<GUIArrowMobile>();
+			mobile.arrow = direction;
+			mobile.mainTexture = arrow.renderer.material.mainTexture;
+		}
 	}
 
 	/// <summary>An object with a box collider of the given size (and a renderer, as seen things have).</summary>

@@ -38,7 +38,7 @@ public static partial class Scenes
 		special.aimTime = 0.5f;
 		special.activate = true;
 		special.activateTarget = GameObject.Find("Robot");
-		special.activateTime = 0.9f;
+		special.activateTime = 1.3f;
 
 		GameObject frame = Obj("tutorialFrame", null, 0, 100, 1);
 		Plane("btn_play", frame, Tex("btn_skip")).transform.localScale = new Vector3(2, 0.5f, 0.5f);
