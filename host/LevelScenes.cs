@@ -1,7 +1,7 @@
 /*
  * Scene builders: the levels (one layout serves all), the win and lose screens. The layout round
  * the pivot at the origin: the player 8 m in front of it (-z), the dog at his left, the targets
- * near the pivot, the camera behind the player. LevelLayout returns the LevelState, so that a
+ * near the pivot, the camera behind the player, a ditch across the ground at x 6-7 (he falls). LevelLayout returns the LevelState, so that a
  * tutorial scene can reuse the layout with it disabled.
  */
 using System;
@@ -19,7 +19,9 @@ public static partial class Scenes
 	internal static LevelState LevelLayout()
 	{
 		Cameras(0, 3, -16).transform.LookAt(new Vector3(0, 1, 0));
-		Box("Ground", null, 0, -0.5f, 0, 40, 1, 40);
+		Box("Ground", null, -7, -0.5f, 0, 26, 1, 40);
+		Box("Ground2", null, 13.5f, -0.5f, 0, 13, 1, 40);
+		Box("Ditch", null, 6.5f, -1.5f, 0, 1, 1, 40);
 		GameObject pivot = Obj("PlayerPivot");
 		Sneaker sneaker = Dog(pivot);
 		GameObject[] balls = Balls();

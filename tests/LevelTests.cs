@@ -41,6 +41,31 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void PlayerFallsInTheDitchLandsAndGetsBoredUntilAKey()
+	{
+		Session session = Level();
+		var control = GameObject.Find("Player").GetComponent<CharacterControl>();
+		Transform player = control.transform;
+		float lowest = 0;
+		bool rebound = false;
+		session.Run("axis Horizontal 1");
+		for (int i = 0; i < 400 && player.position.x < 7.5f; i++) {
+			session.Run("frames 1");
+			lowest = Mathf.Min(lowest, player.position.y);
+			rebound |= Object.FindObjectsOfType(typeof(AudioSource)).Any(s => ((AudioSource)s).clip != null && ((AudioSource)s).clip.name == "rebound");
+		}
+		Assert.True(lowest < -0.9f);
+		Assert.True(rebound);
+		Assert.Equal(0, player.position.y, 2);
+		Assert.True(control.IsRunning());
+
+		session.Run("axis Horizontal 0", "frames 600");
+		Assert.False(control.IsIdle());
+		session.Run("key");
+		Assert.True(control.IsIdle());
+	}
+
+	[Fact]
 	public void AimedThrowFliesToTheTargetWithOneBallLess()
 	{
 		Session session = Level();
