@@ -110,8 +110,9 @@ public class Session
 
 	void Report()
 	{
-		// Outlined text is drawn several times: the last draw of each text and style stands.
-		string now = string.Join("", GUI.Drawn.GroupBy(d => d.kind + d.text + d.style).Select(g => "  " + g.Last() + "\n"));
+		// Outlined text is drawn several times in a row: the last of such a run stands.
+		var drawn = GUI.Drawn;
+		string now = string.Concat(drawn.Where((d, i) => i + 1 == drawn.Count || d.kind + d.text + d.style != drawn[i + 1].kind + drawn[i + 1].text + drawn[i + 1].style).Select(d => "  " + d + "\n"));
 		if (now != gui)
 			output.Append("gui:\n" + (gui = now));
 		string active = string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(GUIPlaneButton)).Select(b => b.name));
