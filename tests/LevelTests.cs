@@ -72,12 +72,31 @@ public class LevelTests
 		Vector3 bone = GameObject.Find("Bone").transform.position;
 		session.Run("aim Bone", "hold Fire1", "frames 10");
 		Assert.True(Get<Renderer>("In").enabled);
+		Assert.True(Get<Transform>("In").localScale.x > 1.02f);
 		Assert.Single(Balls());
 		session.Run("release Fire1", "frames 120");
 		Assert.True((Balls()[0].transform.position - bone).magnitude < 1);
 		Assert.True(Get<TargetBehaviorBone>("Bone").IsGoingToSneaker);
 		Assert.Equal(3, PlayerState.Inst.RemainingShots);
 		Assert.Equal(2, GUI.Drawn.Count(d => d.texture != null && d.texture.name.StartsWith("hud_ball")));
+	}
+
+	[Fact]
+	public void AimBelowTheLineCancelsAndTheNextThrowWaitsForTheLastBall()
+	{
+		Session session = Level();
+		var control = Get<CharacterControl>("Player");
+		session.Run("mouse 500 100", "hold Fire1", "frames 10");
+		Assert.Empty(Balls());
+		Assert.True(control.IsIdle());
+		session.Run("release Fire1");
+
+		Throw(session, "Bone", 60);
+		session.Run("aim Robot", "hold Fire1", "frames 10");
+		Assert.Single(Balls());
+		session.Run("release Fire1", "frames 300", "aim Robot", "hold Fire1", "frames 10");
+		Assert.Single(Balls());
+		Assert.Equal(3, PlayerState.Inst.RemainingShots);
 	}
 
 	// Job 6: targets and items
@@ -147,6 +166,27 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void RobotsCircleSlideAndCallAtRandomWaits()
+	{
+		Session session = Level();
+		Transform circling = GameObject.Find("CircularRobot").transform, pivot = GameObject.Find("RobotPivot").transform;
+		Transform sliding = GameObject.Find("HorizontalRobot").transform;
+		Vector3 start = circling.position;
+		float radius = (start - pivot.position).magnitude, left = sliding.position.x, right = left;
+		bool called = false;
+		for (int i = 0; i < 660; i++) {
+			session.Run("frames 1");
+			Assert.Equal(radius, (circling.position - pivot.position).magnitude, 2);
+			left = Mathf.Min(left, sliding.position.x);
+			right = Mathf.Max(right, sliding.position.x);
+			called |= Object.FindObjectsOfType(typeof(AudioSource)).Any(a => ((AudioSource)a).clip != null && ((AudioSource)a).clip.name == "robot");
+		}
+		Assert.True((circling.position - start).magnitude > 1);
+		Assert.Equal(3, right - left, 1);
+		Assert.True(called);
+	}
+
+	[Fact]
 	public void ClearSightMakesWhatIsInsideSeeThrough()
 	{
 		Level();
@@ -170,6 +210,8 @@ public class LevelTests
 		string[] labels = GUI.Drawn.Where(d => d.kind == "Label").Select(d => d.text).ToArray();
 		Assert.Equal(new[] { "11000", "11000", "2X", "2X", "1X", "0X", "2000", "3000", "1000", "2500" }, labels);
 		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => Get<Renderer>("stars" + i).enabled));
+		Assert.Contains("scene: Transition", session.Run("click btn_next", "frames 5"));
+		Assert.Equal(1, SceneManager.Inst.CurrentScene.CurrentLevel.Num);
 	}
 
 	[Fact]
@@ -183,6 +225,7 @@ public class LevelTests
 		Assert.Contains("scene: LoseScreen", shown);
 		Assert.Contains("buttons: btn_menu, btn_restart", shown);
 		Assert.Equal(0, GameSave.Inst.GetStars("Park", 0));
+		Assert.Contains("scene: Level1", session.Run("click btn_restart", "frames 5"));
 	}
 
 	[Fact]
@@ -196,6 +239,7 @@ public class LevelTests
 		Assert.NotNull(Object.FindObjectOfType(typeof(Fade)));
 		Assert.False(Get<HUD>("HUD").enabled);
 		Assert.Contains("scene: EndingComic", session.Run("frames 200"));
+		Assert.Contains("buttons: btn_menu, btn_again\n", session.Run("tap 980 30", "frames 5"));
 	}
 
 	// Job 8: HUD

@@ -181,4 +181,56 @@ public class MenuTests
 		Assert.Equal(new Vector2(0.5f, 1.8f), title.screenPos);
 		Assert.Equal(113, title.transform.position.y, 3);
 	}
+
+	[Fact]
+	public void AudioPoolsEffectsAndKeepsTheFirstMusic()
+	{
+		Session session = Play.Start();
+		session.Run("frames 1");
+		Music music = AudioManager.Inst.GetComponentInChildren<Music>();
+		Assert.Equal(21, AudioManager.Inst.GetComponentsInChildren<AudioSource>().Length);
+		session.Run("click btn_play", "frames 5", "click btn_back", "frames 40");
+		Assert.Same(music, AudioManager.Inst.GetComponentsInChildren<Music>().Single());
+		Assert.True(music.GetComponent<AudioSource>().isPlaying);
+
+		System.Func<AudioSource[]> effects = () => AudioManager.Inst.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying && !a.loop).ToArray();
+		session.Run("click btn_clear");
+		AudioSource button = effects().Single();
+		Assert.Equal("button", button.clip.name);
+		Assert.Equal(Camera.main.transform.position, button.transform.position);
+		session.Run("frames 40");
+		Assert.Empty(effects());
+		Assert.Null(button.clip);
+
+		session.Run("click btn_cancel");
+		button = effects().Single();
+		session.Run("tap 984 20");
+		Assert.False(button.isPlaying);
+		Assert.Equal(0, effects().Single().volume);
+		Assert.True(music.GetComponent<AudioSource>().isPlaying);
+	}
+
+	[Fact]
+	public void PlaneButtonsShowTheirStatesAndShareTheClickEffect()
+	{
+		Session session = Play.Start();
+		session.Run("frames 2", "over btn_story");
+		Transform story = GameObject.Find("btn_story").transform;
+		Assert.Equal(new Vector3(2.2f, 0.275f, 0.275f), story.localScale);
+		story.SendMessage("OnMouseDown", null);
+		Assert.Equal(new Vector3(1.8f, 0.225f, 0.225f), story.localScale);
+		session.Run("out btn_story");
+		Assert.Equal(new Vector3(2, 0.25f, 0.25f), story.localScale);
+
+		session.Run("frames 60");
+		Animation menu = GameObject.Find("MenuScreen").animation;
+		Assert.False(menu.isPlaying);
+		GUIPlaneButton.SetClickFxData(menu.GetComponent<MenuScreen>(), "FadeIn");
+		try {
+			session.Run("click btn_clear", "frames 1");
+			Assert.True(menu.isPlaying);
+		} finally {
+			GUIPlaneButton.SetClickFxData(null, null);
+		}
+	}
 }
