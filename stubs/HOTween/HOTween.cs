@@ -48,7 +48,6 @@ namespace Holoville.HOTween
 		float elapsed;
 		bool complete;
 
-		public bool isComplete { get { return complete; } }
 		public bool destroyed { get; private set; }
 
 		internal Tweener(object target, float duration, TweenParms parms)

@@ -28,9 +28,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	public class Object
 	{
 		private string mName = "";
@@ -129,7 +126,15 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Tree(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray(); }
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
+		public bool CompareTag(string tag) { return this.tag == Defined(tag); }
+
+		// As Unity, a tag that the project settings don't define is an error.
+		static string Defined(string tag)
+		{
+			if (!ProjectSettings.HasTag(tag))
+				Debug.LogError("Tag: " + tag + " is not defined.");
+			return tag;
+		}
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 
@@ -140,7 +145,11 @@ namespace UnityEngine
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.ActiveObjects().Where(go => go.tag == tag).ToArray(); }
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			Defined(tag);
+			return Engine.ActiveObjects().Where(go => go.tag == tag).ToArray();
+		}
 	}
 
 	public class Component : Object

@@ -145,7 +145,7 @@ namespace UnityEngine
 		// As the inspector does: serialized strings, arrays and plain serializable classes are never null.
 		static void FillSerializedDefaults(Component c)
 		{
-			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 				if (Serialized(f) && f.GetValue(c) == null) {
 					Type t = f.FieldType;
 					if (t == typeof(string))
@@ -157,7 +157,7 @@ namespace UnityEngine
 				}
 		}
 
-		static bool Serialized(FieldInfo f) { return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly; }
+		static bool Serialized(FieldInfo f) { return f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly; }
 
 		static void Awake(MonoBehaviour mb)
 		{

@@ -27,8 +27,6 @@ namespace UnityEngine
 				return new Bounds(transform.localToWorldMatrix.MultiplyPoint3x4(center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			}
 		}
-
-		public Rigidbody attachedRigidbody { get { return rigidbody; } }
 	}
 
 	public class BoxCollider : Collider { }
@@ -75,7 +73,6 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -83,8 +80,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public static class Physics

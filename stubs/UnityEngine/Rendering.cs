@@ -83,12 +83,11 @@ namespace UnityEngine
 	{
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Shader shader;
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { mainTexture = source.mainTexture; color = source.color; shader = source.shader; name = source.name; }
+		public Material(Shader shader) { }
+		public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
 
 		public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
