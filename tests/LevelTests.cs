@@ -200,7 +200,12 @@ public class LevelTests
 	{
 		Session session = Level();
 		Throw(session, "Bone", 400);
-		string shown = Throw(session, "Robot", 800);
+		string shown = Throw(session, "Robot", 0);
+		var heard = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 800; i++) {
+			shown += session.Run("frames 1");
+			heard.UnionWith(Object.FindObjectsOfType(typeof(AudioSource)).Select(a => ((AudioSource)a).clip).Where(c => c != null).Select(c => c.name));
+		}
 		Assert.Contains("scene: WinScreen", shown);
 		Assert.Contains("buttons: btn_menu, btn_again, btn_next", shown);
 		float score = 2 * 2000 + 1000 + 2 * 3000;
@@ -210,6 +215,7 @@ public class LevelTests
 		string[] labels = GUI.Drawn.Where(d => d.kind == "Label").Select(d => d.text).ToArray();
 		Assert.Equal(new[] { "11000", "11000", "2X", "2X", "1X", "0X", "2000", "3000", "1000", "2500" }, labels);
 		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => Get<Renderer>("stars" + i).enabled));
+		Assert.Equal(new[] { true, true, false }, new[] { "star1", "star2", "star3" }.Select(heard.Contains));
 		Assert.Contains("scene: Transition", session.Run("click btn_next", "frames 5"));
 		Assert.Equal(1, SceneManager.Inst.CurrentScene.CurrentLevel.Num);
 	}
