@@ -135,6 +135,7 @@ namespace UnityEngine
 				Debug.LogError("Tag: " + tag + " is not defined.");
 			return tag;
 		}
+
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 
