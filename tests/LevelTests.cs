@@ -23,6 +23,7 @@ public class LevelTests
 
 	static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 	static GameObject[] Balls() { return GameObject.FindGameObjectsWithTag("Ball"); }
+	static string[] Sounding() { return Object.FindObjectsOfType(typeof(AudioSource)).Select(a => ((AudioSource)a).clip).Where(c => c != null).Select(c => c.name).ToArray(); }
 	static bool Drawn(string texture) { return GUI.Drawn.Any(d => d.texture != null && d.texture.name == texture); }
 
 	// Job 5: playing
@@ -52,7 +53,7 @@ public class LevelTests
 		for (int i = 0; i < 400 && player.position.x < 7.5f; i++) {
 			session.Run("frames 1");
 			lowest = Mathf.Min(lowest, player.position.y);
-			rebound |= Object.FindObjectsOfType(typeof(AudioSource)).Any(s => ((AudioSource)s).clip != null && ((AudioSource)s).clip.name == "rebound");
+			rebound |= Sounding().Contains("rebound");
 		}
 		Assert.True(lowest < -0.9f);
 		Assert.True(rebound);
@@ -179,7 +180,7 @@ public class LevelTests
 			Assert.Equal(radius, (circling.position - pivot.position).magnitude, 2);
 			left = Mathf.Min(left, sliding.position.x);
 			right = Mathf.Max(right, sliding.position.x);
-			called |= Object.FindObjectsOfType(typeof(AudioSource)).Any(a => ((AudioSource)a).clip != null && ((AudioSource)a).clip.name == "robot");
+			called |= Sounding().Contains("robot");
 		}
 		Assert.True((circling.position - start).magnitude > 1);
 		Assert.Equal(3, right - left, 1);
@@ -204,7 +205,7 @@ public class LevelTests
 		var heard = new System.Collections.Generic.HashSet<string>();
 		for (int i = 0; i < 800; i++) {
 			shown += session.Run("frames 1");
-			heard.UnionWith(Object.FindObjectsOfType(typeof(AudioSource)).Select(a => ((AudioSource)a).clip).Where(c => c != null).Select(c => c.name));
+			heard.UnionWith(Sounding());
 		}
 		Assert.Contains("scene: WinScreen", shown);
 		Assert.Contains("buttons: btn_menu, btn_again, btn_next", shown);
