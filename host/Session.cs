@@ -110,14 +110,22 @@ public class Session
 
 	void Report()
 	{
-		// Outlined text is drawn several times in a row: the last of such a run stands.
+		// Outlined text is the same draw repeated a pixel or so apart: the last of such a run stands.
 		var drawn = GUI.Drawn;
-		string now = string.Concat(drawn.Where((d, i) => i + 1 == drawn.Count || d.kind + d.text + d.style != drawn[i + 1].kind + drawn[i + 1].text + drawn[i + 1].style).Select(d => "  " + d + "\n"));
+		string now = string.Concat(drawn.Where((d, i) => i + 1 == drawn.Count || !Outline(d, drawn[i + 1])).Select(d => "  " + d + "\n"));
+		if (AudioSource.Heard.Count > 0)
+			output.AppendLine("heard: " + string.Join(", ", AudioSource.Heard));
+		AudioSource.Heard.Clear();
 		if (now != gui)
 			output.Append("gui:\n" + (gui = now));
 		string active = string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(GUIPlaneButton)).Select(b => b.name));
 		if (active != buttons)
 			output.AppendLine("buttons: " + (buttons = active));
+	}
+
+	static bool Outline(GUIItem a, GUIItem b)
+	{
+		return a.kind + a.text + a.style == b.kind + b.text + b.style && a.texture == b.texture && Math.Abs(a.rect.x - b.rect.x) <= 3 && Math.Abs(a.rect.y - b.rect.y) <= 3;
 	}
 
 	static string Describe(Texture t) { return t.name + " " + t.width + "x" + t.height; }
@@ -127,7 +135,7 @@ public class Session
 		Transform t = go.transform;
 		output.AppendLine(go.name + (go.activeSelf ? " active" : " inactive") + " at " + t.position + " scale " + t.localScale);
 		if (go.renderer != null)
-			output.AppendLine("  renderer " + (go.renderer.enabled ? "on" : "off") + ", texture " + (go.renderer.material.mainTexture == null ? "none" : Describe(go.renderer.material.mainTexture)));
+			output.AppendLine("  renderer " + (go.renderer.enabled ? "on" : "off") + ", alpha " + go.renderer.material.color.a.ToString("0.##", CultureInfo.InvariantCulture) + ", texture " + (go.renderer.material.mainTexture == null ? "none" : Describe(go.renderer.material.mainTexture)));
 		foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
 			output.AppendLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
 	}

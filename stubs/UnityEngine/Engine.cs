@@ -63,6 +63,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			pendingLoad = null;
 			Log.Clear();
+			AudioSource.Heard.Clear();
 			Time.Reset();
 			Input.EndFrame();
 			Input.Reset();
@@ -88,12 +89,16 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			ForStarted("LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour mb in Live())
-				if (Runs(mb) && FindMethod(mb.GetType(), "OnGUI", false) != null) {
-					GUI.ResetState();
-					Call(mb, "OnGUI");
-				}
+			// A tap is handled by an event pass; the repaint pass after it is what GUI.Drawn holds.
+			for (int pass = GUI.tap != null ? 2 : 1; pass > 0; pass--) {
+				GUI.BeginFrame();
+				foreach (MonoBehaviour mb in Live())
+					if (Runs(mb) && FindMethod(mb.GetType(), "OnGUI", false) != null) {
+						GUI.ResetState();
+						Call(mb, "OnGUI");
+					}
+				GUI.tap = null;
+			}
 			GUI.EndFrame();
 			foreach (var d in destroys.Where(d => d.Value <= Time.time).ToList()) {
 				destroys.Remove(d);

@@ -105,8 +105,13 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing && enabled && (loop || Time.time < end); } }
 
+		/// <summary>The clips that started playing above volume 0 since the host last cleared it.</summary>
+		public static readonly List<string> Heard = new List<string>();
+
 		public void Play()
 		{
+			if (clip != null && volume > 0)
+				Heard.Add(clip.name);
 			playing = clip != null;
 			end = Time.time + (clip != null ? clip.length : 0);
 		}
