@@ -1,6 +1,6 @@
 /*
  * Scene builders: the levels (one layout serves all), the win and lose screens. The layout round
- * the pivot at the origin: the player 8 m in front of it (-z), the dog at his left, the targets
+ * the pivot at the origin: the player 8 m in front of it (-z), the dog at his left facing the pivot, the targets
  * near the pivot, the camera behind the player, a ditch across the ground at x 6-7 (he falls). LevelLayout returns the LevelState, so that a
  * tutorial scene can reuse the layout with it disabled.
  */
@@ -79,6 +79,7 @@ public static partial class Scenes
 		Anim(Obj("sneaker_mesh", dog), "idle", 1, "walk", 1, "run", 0.6f, "jump", 1);
 		sneaker.mMouth = Obj("mouth", dog, 0, 0.9f, 0.6f).transform;
 		sneaker.mPivot = pivot.transform;
+		dog.transform.Rotate(Vector3.up, 29);
 		return sneaker;
 	}
 

@@ -59,7 +59,7 @@ public class Sneaker : BehaviourBase
         foreach (TargetBehaviorBone bone in FindObjectsOfType(typeof(TargetBehaviorBone)) as TargetBehaviorBone[])
         {
             bone.mTarget = gameObject.GetComponent<Sneaker>().mMouth;
-            bone.mTarget.position = bone.mTarget.localToWorldMatrix * bone.mTarget.position;
+            bone.mTarget.position = bone.mTarget.localToWorldMatrix.MultiplyPoint3x4(Vector3.zero);
         }
 	}
 

@@ -121,6 +121,7 @@ public class LevelTests
 	public void HitRobotDropsItsBoneThatTheDogJumpsToCatch()
 	{
 		Session session = Level();
+		Assert.Equal(0.6f, GameObject.Find("Sneaker/mouth").transform.localPosition.z, 3);
 		Throw(session, "Robot", 90);
 		Assert.Null(GameObject.Find("Robot"));
 		Sneaker dog = Get<Sneaker>("Sneaker");
