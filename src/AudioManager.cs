@@ -134,7 +134,7 @@ public class AudioManager : MonoBehaviour
 	
 	public AudioSource PlayClipAt (AudioClip clip, Vector3 position, bool loop = false)
 	{
-		if (Volume >= 0.0f || loop) {
+		if (Volume > 0.0f || loop) {
 	        var source = GetSource ();		
 	        if (source != null) {
 	            source.transform.position = position;		
@@ -192,10 +192,12 @@ public class AudioManager : MonoBehaviour
 	
 	private void UpdateMusic ()
 	{
-		// Affects every AudioSource under the manager, which includes the pooled effect sources as
-		// well as the music child.
+		// Affects the AudioSources of the music child only; the pooled effect sources, also under
+		// the manager, are skipped.
 		var musics = GetComponentsInChildren<AudioSource> ();
 		foreach (var m in musics) {
+			if (m.GetComponent<Music> () == null)
+				continue;
 			m.enabled = MusicEnabled;
 			if(m.enabled && !m.isPlaying) {
 				m.Play();

@@ -206,7 +206,13 @@ public class MenuTests
 		button = effects().Single();
 		session.Run("tap 984 20");
 		Assert.False(button.isPlaying);
-		Assert.Equal(0, effects().Single().volume);
+		Assert.Empty(effects());
+		Assert.True(music.GetComponent<AudioSource>().isPlaying);
+
+		session.Run("tap 984 20", "tap 944 20", "frames 60", "click btn_clear");
+		Assert.False(music.GetComponent<AudioSource>().isPlaying);
+		Assert.Equal("button", effects().Single().clip.name);
+		session.Run("tap 944 20");
 		Assert.True(music.GetComponent<AudioSource>().isPlaying);
 	}
 

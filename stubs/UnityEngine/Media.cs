@@ -1,7 +1,7 @@
 /*
  * Stands in for Unity's Animation and audio components (UnityEngine): clips by name with a
  * length, played once on game time (the default clip plays by itself at start), and audio sources
- * that play for their clip's length. Nothing is animated or heard.
+ * that play for their clip's length (a disabled one not at all, as in Unity). Nothing is animated or heard.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -110,6 +110,8 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			if (!enabled)
+				return;
 			if (clip != null && volume > 0)
 				Heard.Add(clip.name);
 			playing = clip != null;
