@@ -18,7 +18,7 @@ public class ActionMove : TutorialAction
         CharacterControl control = FindObjectOfType(typeof(CharacterControl)) as CharacterControl;
         input = control.GetInput() as TutorialPlayerInput;
         elapsedTime = 0;
-        input.HorizontalAxis = Mathf.Sign((float)direction);
+        input.HorizontalAxis = Mathf.Clamp(direction, -1, 1);
     }
 
     override public bool Done()

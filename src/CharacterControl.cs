@@ -173,7 +173,7 @@ public class CharacterControl : BehaviourBase
 
 		Vector3 offset = (transform.position - lookTarget);
 		offset.Normalize();
-		transform.position = (playerPivot.position + new Vector3(offset.normalized.x * distanceToPivot, transform.position.y,
+		transform.position = (lookTarget + new Vector3(offset.normalized.x * distanceToPivot, 0,
 			offset.normalized.z * distanceToPivot));
 	}
 
@@ -217,7 +217,7 @@ public class CharacterControl : BehaviourBase
 				}
 
 				caderaRotY = Camera.main.ScreenToViewportPoint(input.AimTarget() - new Vector3( Screen.width / 2 , 0, 0)).x;
-				caderaRotX = Camera.main.ScreenToViewportPoint(input.AimTarget() - new Vector3( Screen.height / 2 , 0, 0)).y;
+				caderaRotX = Camera.main.ScreenToViewportPoint(input.AimTarget() - new Vector3( 0, Screen.height / 2 , 0)).y;
 
 				if (startTime == 0)
 					startTime = Time.time;
@@ -371,7 +371,8 @@ public class CharacterControl : BehaviourBase
 		float tanValue = Mathf.Tan(radians);
 
 		// Calculamos la velocidad inicial (comun para X, Y y Z)
-		float initialVelocity = Mathf.Sqrt((distanceToTarget * distanceToTarget * Physics.gravity.magnitude) / (2 * cosValue * cosValue * (ballAbsolutePosY - targetAbsolutePosY + tanValue * distanceToTarget)));
+		// (un objetivo por encima de la linea de 35 grados no se alcanza: la pelota se suelta sin velocidad)
+		float initialVelocity = Mathf.Sqrt(Mathf.Max(0, (distanceToTarget * distanceToTarget * Physics.gravity.magnitude) / (2 * cosValue * cosValue * (ballAbsolutePosY - targetAbsolutePosY + tanValue * distanceToTarget))));
 
 		// Calculamos la componente Y del vector de velocidad
 		direction.y = distanceToTarget * tanValue;

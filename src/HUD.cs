@@ -95,9 +95,9 @@ public class HUD : BehaviourBase
 		float y = h - x1 - texHeight - 25.0f;
 		
 		for (int i = 0; i < LevelState.Inst.NumBones; i++) {
-			GUI.DrawTexture (new Rect (x, y - i * (x1 + itemh), texWidth, texHeight), mBoneBackTexture);
+			GUI.DrawTexture (new Rect (x, y - i * (x1 + texHeight), texWidth, texHeight), mBoneBackTexture);
 			if (i < mPlayerState.CatechedBones) {
-				GUI.DrawTexture (new Rect (x, y - i * (x1 + itemh), texWidth, texHeight), mBoneTexture);
+				GUI.DrawTexture (new Rect (x, y - i * (x1 + texHeight), texWidth, texHeight), mBoneTexture);
 			}
 		}
 		

@@ -35,6 +35,7 @@ public class SceneLoader : MonoBehaviour
                    GameObject go = new GameObject("SceneLoading");
                    go.hideFlags = HideFlags.HideInHierarchy;
                    instance = go.AddComponent<SceneLoader>();
+                   DontDestroyOnLoad(go);
                }
                else
                {
