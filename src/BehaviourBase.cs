@@ -12,7 +12,7 @@ public abstract class BehaviourBase : MonoBehaviour
 	private MethodInfo mOnUpdate;
 	private MethodInfo mOnPauseUpdate;
 	private MethodInfo mOnFixedUpdate;
-	private MethodInfo mLateUpdate;
+	private MethodInfo mOnLateUpdate;
 	
 	public void Start ()
 	{
@@ -21,11 +21,11 @@ public abstract class BehaviourBase : MonoBehaviour
 		mOnUpdate = t.GetMethod ("OnUpdate", flags, null, new Type[] {}, null);
 		mOnPauseUpdate = t.GetMethod ("OnPauseUpdate", flags, null, new Type[] {}, null);
 		mOnFixedUpdate = t.GetMethod ("OnFixedUpdate", flags, null, new Type[] {}, null);
-		mLateUpdate = t.GetMethod ("OnLateUpdate", flags, null, new Type[] {}, null);
+		mOnLateUpdate = t.GetMethod ("OnLateUpdate", flags, null, new Type[] {}, null);
 		
-		MethodInfo mOnStart = t.GetMethod ("OnStart", flags, null, new Type[] {}, null);
-		if (mOnStart != null)
-			mOnStart.Invoke (this, new object[] {});
+		MethodInfo onStart = t.GetMethod ("OnStart", flags, null, new Type[] {}, null);
+		if (onStart != null)
+			onStart.Invoke (this, new object[] {});
 	}
 	
 	public void Update ()
@@ -49,8 +49,8 @@ public abstract class BehaviourBase : MonoBehaviour
 	
 	public void LateUpdate ()
 	{
-		if (mLateUpdate != null && !Game.Inst.Paused) {
-			mLateUpdate.Invoke (this, new object[] {});
+		if (mOnLateUpdate != null && !Game.Inst.Paused) {
+			mOnLateUpdate.Invoke (this, new object[] {});
 		}
 	}
 }

@@ -58,23 +58,23 @@ public class CharacterControl : BehaviourBase
 	private Highlight mHighlighted;
 
 	public PlayerInput input;
-	private bool bordedEnabled;
+	private bool boredEnabled;
 
 	private const string IDLE_ANIM = "idle";
 	private const string RUN_ANIM = "run";
 
 	void Awake ()
 	{
-		var bordedLevel = FindObjectOfType(typeof(LevelState)) as LevelState;
-		if (bordedLevel != null && bordedLevel.enabled)
+		var levelState = FindObjectOfType(typeof(LevelState)) as LevelState;
+		if (levelState != null && levelState.enabled)
 		{
 			input = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? (PlayerInput)new MobilePlayerInput(fireButton) : new WebPlayerInput(fireButton);
-			bordedEnabled = true;
+			boredEnabled = true;
 		}
 		else
 		{
 			input = new TutorialPlayerInput();
-			bordedEnabled = false;
+			boredEnabled = false;
 		}
 
 		if(shootSounds == null || shootSounds.Length == 0)
@@ -445,7 +445,7 @@ public class CharacterControl : BehaviourBase
 			{
 				CheckBallEffect();
 				gameObjectPelota.SetActive(true);
-				if (bordedEnabled && Time.time - startTimeBeforeBored >= timeBeforeBored)
+				if (boredEnabled && Time.time - startTimeBeforeBored >= timeBeforeBored)
 				{
 					executeState = BeginBored;
 				}

@@ -9,7 +9,7 @@ public class CircularRobot : Robot
     private float radius;
     private float angle;
     private Vector3 mPos;
-    float anglularSpeedRads;
+    float angularSpeedRads;
 
     public override void OnStart()
     {
@@ -20,13 +20,13 @@ public class CircularRobot : Robot
         radius = diff.magnitude;
         angle = Mathf.Atan2(diff.z, diff.x);
 
-        anglularSpeedRads = direction * angularSpeed * Mathf.Deg2Rad;
+        angularSpeedRads = direction * angularSpeed * Mathf.Deg2Rad;
     }
 
     public override void OnUpdate()
     {
         base.OnUpdate();
-        angle += anglularSpeedRads * Time.deltaTime;
+        angle += angularSpeedRads * Time.deltaTime;
         mPos.x = pivot.position.x + Mathf.Cos(angle) * radius;
         mPos.z = pivot.position.z + Mathf.Sin(angle) * radius;
         transform.position = mPos;

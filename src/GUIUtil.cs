@@ -64,14 +64,14 @@ public class GUIUtil
         // With a fixed 1024x768, a 1920x1080 screen and keepAspect, both axes scale by 1.40625 and
         // the two translations move fixed x 512 to screen x 960, centering the layout; without
         // keepAspect, x scales by 1.875.
-        float scalex = (float) Screen.height / fixedScreenHeight;
-        float scaley = keepAspect ? scalex : ((float) Screen.width / fixedScreenWidth);
+        float scaleY = (float) Screen.height / fixedScreenHeight;
+        float scaleX = keepAspect ? scaleY : ((float) Screen.width / fixedScreenWidth);
 
         Vector2 offset = Vector3.zero;
         if (keepAspect) {
           offset.x = Screen.width * 0.5f;
         }
-        Matrix4x4 matrix = Matrix4x4.TRS (offset, Quaternion.identity, new Vector3 (scaley, scalex, 1));
+        Matrix4x4 matrix = Matrix4x4.TRS (offset, Quaternion.identity, new Vector3 (scaleX, scaleY, 1));
 
         if (keepAspect) {
             matrix = matrix * Matrix4x4.TRS (new Vector3 (-fixedScreenWidth * 0.5f, 0, 0), Quaternion.identity, Vector3.one);

@@ -49,11 +49,11 @@ public class HUD : BehaviourBase
 			ballPrefabsTextureMap.Add (prefab, ballPrefabsTexture [i]);
 		}
 
-		float diagonalDPI = Mathf.Sqrt (Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
+		float diagonalInches = Mathf.Sqrt (Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
 
-		if (diagonalDPI < 6.0f) {
+		if (diagonalInches < 6.0f) {
 			hudRatio = 0.6f * Screen.dpi / 132.0f;
-		} else if (diagonalDPI < 12.0f) {
+		} else if (diagonalInches < 12.0f) {
 			hudRatio = 1.0f * Screen.dpi / 132.0f;
 		} else {
 			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
@@ -96,7 +96,7 @@ public class HUD : BehaviourBase
 		
 		for (int i = 0; i < LevelState.Inst.NumBones; i++) {
 			GUI.DrawTexture (new Rect (x, y - i * (x1 + texHeight), texWidth, texHeight), mBoneBackTexture);
-			if (i < mPlayerState.CatechedBones) {
+			if (i < mPlayerState.CatchedBones) {
 				GUI.DrawTexture (new Rect (x, y - i * (x1 + texHeight), texWidth, texHeight), mBoneTexture);
 			}
 		}

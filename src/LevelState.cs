@@ -152,7 +152,7 @@ public class LevelState : BehaviourBase
 
     private void OnFadeCallback()
     {
-        SceneManager.Inst.GotToEndingComic();
+        SceneManager.Inst.GoToEndingComic();
     }
 
     private void OnLose()

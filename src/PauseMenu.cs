@@ -44,7 +44,7 @@ public class PauseMenu : BehaviourBase
 
 		UpdateMusicButton();
 
-		UpdateSoundMusic ();
+		UpdateSoundButton ();
 	}
 	
 	public void FadeIn ()
@@ -95,7 +95,7 @@ public class PauseMenu : BehaviourBase
 	{
 		AudioManager.Inst.PlayClip (buttonSound);		
 		AudioManager.Inst.Toggle ();
-		UpdateSoundMusic ();
+		UpdateSoundButton ();
 	}
 	private void UpdateMusicButton ()
 	{
@@ -103,7 +103,7 @@ public class PauseMenu : BehaviourBase
 		loader.SetTexture (btnMusic, musicEnabled ? "btn_music_on" : "btn_music_off");
 	}
 
-	private void UpdateSoundMusic ()
+	private void UpdateSoundButton ()
 	{
 		bool soundEnabled = AudioManager.Inst.Volume > 0;
 		loader.SetTexture (btnSound, soundEnabled ? "btn_fx_on" : "btn_fx_off");

@@ -81,7 +81,7 @@ public class PlayerState : BehaviourBase
         ++mCatchedBones;
     }
 
-    public int CatechedBones
+    public int CatchedBones
     {
         get
         {

@@ -174,7 +174,7 @@ public sealed class SceneManager
         GoToScene("LoseScreen");
     }
 
-    public void GotToEndingComic()
+    public void GoToEndingComic()
     {
         GoToScene("EndingComic");
     }

@@ -53,7 +53,7 @@ public class TargetBehaviorBone : TargetBehavior
 			myTransform.position = Vector3.Lerp(myTransform.position, targetPos, Time.deltaTime*mSpeed);
 			myTransform.rotation = Quaternion.Slerp(myTransform.rotation, myTransform.rotation*mQ, Time.deltaTime*mRotationSpeed);
 
-			float sqrDist = (targetPos-myTransform.position).magnitude;
+			float dist = (targetPos-myTransform.position).magnitude;
 
             // Reducir tamaño de la pelota
             Vector3 targetScale = Vector3.Lerp(myTransform.localScale, mTargetScale, Time.deltaTime * mSpeed);
@@ -61,7 +61,7 @@ public class TargetBehaviorBone : TargetBehavior
 
             
 	
-			mReadyToBeCatched = mReadyToBeCatched || sqrDist <= 0.4f;
+			mReadyToBeCatched = mReadyToBeCatched || dist <= 0.4f;
 		}
 	}
 

@@ -38,9 +38,9 @@ public class TargetGUI : BehaviourBase
 
         player = FindObjectOfType(typeof(CharacterControl)) as CharacterControl;
 
-        float dpi = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
-        Debug.Log("ScreenSize = " + dpi);
-        if (dpi < 6)
+        float diagonalInches = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
+        Debug.Log("ScreenSize = " + diagonalInches);
+        if (diagonalInches < 6)
         {
             Vector3 scale = gameObject.transform.localScale;
             scale *= 1.5f;

@@ -77,7 +77,7 @@ public class WinScreen : BehaviourBase
         GUI.Label(new Rect(scorePos.x, scorePos.y, 200, 30), ((int)mPlayerState.Score).ToString(), scoreStyle);
         GUI.Label(new Rect(highScorePos.x, highScorePos.y, 200, 30), ((int)mPlayerState.HighScore).ToString(), highscoreStyle);
 
-        GUI.Label(new Rect(multiplierStartPos.x, multiplierStartPos.y, 200, 30), mPlayerState.CatechedBones + "X", multiplierStyle);
+        GUI.Label(new Rect(multiplierStartPos.x, multiplierStartPos.y, 200, 30), mPlayerState.CatchedBones + "X", multiplierStyle);
         GUI.Label(new Rect(multiplierStartPos.x + multiplierXOffset, multiplierStartPos.y, 200, 30), mPlayerState.RemainingShots + "X", multiplierStyle);
         GUI.Label(new Rect(multiplierStartPos.x + 2 * multiplierXOffset, multiplierStartPos.y, 200, 30), mPlayerState.TargetsDestroyed + "X", multiplierStyle);
         GUI.Label(new Rect(multiplierStartPos.x + 3 * multiplierXOffset, multiplierStartPos.y, 200, 30), mPlayerState.BonusGrabbed + "X", multiplierStyle);

@@ -126,14 +126,14 @@ public class LevelTests
 		Assert.Null(GameObject.Find("Robot"));
 		Sneaker dog = Get<Sneaker>("Sneaker");
 		bool jumped = false, pip = false;
-		for (int i = 0; i < 200 && PlayerState.Inst.CatechedBones == 0; i++) {
+		for (int i = 0; i < 200 && PlayerState.Inst.CatchedBones == 0; i++) {
 			session.Run("frames 1");
 			jumped |= dog.IsJumping;
 			pip |= Drawn("pip_frame");
 		}
 		Assert.True(jumped && pip);
 		Assert.Null(GameObject.Find("RobotBone"));
-		Assert.Equal(1, PlayerState.Inst.CatechedBones);
+		Assert.Equal(1, PlayerState.Inst.CatchedBones);
 		Assert.Equal(PlayerState.Inst.targetScore + PlayerState.Inst.boneScore, PlayerState.Inst.Score);
 		Assert.True(Drawn("hud_bone"));
 	}

@@ -159,7 +159,7 @@ public class MenuTests
 		session.Run("click btn_story", "frames 10", "tap 980 30", "frames 2");
 		Assert.Equal("MenuScreen", Engine.LoadedScene);
 
-		SceneManager.Inst.GotToEndingComic();
+		SceneManager.Inst.GoToEndingComic();
 		session.Run("frames 10", "tap 980 30", "frames 2");
 		Assert.Equal("WinScreen", Engine.LoadedScene);
 	}
