@@ -56,7 +56,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (mSources == null) {
 			mVolume = PlayerPrefs.GetFloat (VOLUME_KEY, 1.0f);
-			mMusicEnabled = PlayerPrefs.GetInt (MUSIC_ENABLED_KEY, 1) == 0 ? false : true;
+			mMusicEnabled = PlayerPrefs.GetInt (MUSIC_ENABLED_KEY, 1) != 0;
 			
 			mSources = new Queue<AudioSource> (mCapacity);
 			mPlayingSources = new List<AudioSource> (mCapacity);

@@ -21,7 +21,7 @@ public class CameraPiPManager : MonoBehaviour
 	{
 		if (snScript.IsJumping)
 		{
-			cameraSneaker.SetActive(true && !Game.Inst.Paused);
+			cameraSneaker.SetActive(!Game.Inst.Paused);
 			alreadySendOffOrder = false;
 		}
 		else if (cameraSneaker.activeSelf && !alreadySendOffOrder)

@@ -143,8 +143,7 @@ public class CharacterControl : BehaviourBase
 			}
 		}
 
-		bool canShoot = CanShoot();
-		targetGUI.Visible = canShoot;
+		targetGUI.Visible = CanShoot();
 	}
 	
 	void OnLateUpdate()
@@ -155,9 +154,7 @@ public class CharacterControl : BehaviourBase
 			{
 				AnimateTarget();
 			}
-			Vector3 lookTarget;
-			
-			lookTarget = new Vector3(playerPivot.position.x, transform.position.y, playerPivot.position.z);
+			Vector3 lookTarget = new Vector3(playerPivot.position.x, transform.position.y, playerPivot.position.z);
 			transform.LookAt(lookTarget);
 
 			CheckReboundSound();
@@ -166,9 +163,7 @@ public class CharacterControl : BehaviourBase
 
 	void SetTransform ()
 	{
-		Vector3 lookTarget;
-		
-		lookTarget = new Vector3(playerPivot.position.x, transform.position.y, playerPivot.position.z);
+		Vector3 lookTarget = new Vector3(playerPivot.position.x, transform.position.y, playerPivot.position.z);
 		transform.LookAt(lookTarget);
 
 		Vector3 offset = (transform.position - lookTarget);
@@ -586,8 +581,7 @@ public class CharacterControl : BehaviourBase
 
 		float offset = horizontalAxis * forwardSpeed * Time.deltaTime;
 		float actualAngle = direction * Time.deltaTime * forwardSpeed + Mathf.Atan2(transform.position.z - playerPivot.position.z, transform.position.x - playerPivot.position.x);
-		Vector3 finalPosition;
-		finalPosition = new Vector3();
+		Vector3 finalPosition = new Vector3();
 		finalPosition.x = playerPivot.position.x + Mathf.Cos(actualAngle) * distanceToPivot;		
 		finalPosition.z = playerPivot.position.z + Mathf.Sin(actualAngle) * distanceToPivot;
 

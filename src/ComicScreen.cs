@@ -28,8 +28,7 @@ public class ComicScreen : MonoBehaviour
 		}
 
 		float diagPixels = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
-		float fixedDPI = Screen.dpi;
-		float diagInches = diagPixels / fixedDPI;
+		float diagInches = diagPixels / Screen.dpi;
 
 		if (diagInches < 6.0f)
 		{

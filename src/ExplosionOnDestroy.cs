@@ -9,10 +9,9 @@ public class ExplosionOnDestroy : BehaviourBase
 	
 	void OnDestroy()
 	{
-		Vector3 explosionPos = this.transform.position;
 		ExplosionManager.Inst.AddExplosion(
 			force,		// fuerza de la explosión
-			explosionPos,					// posición en la que empieza la onda de la explosión
+			transform.position,					// posición en la que empieza la onda de la explosión
 			radius,						// a qué distancia alcanza la explosión
 			upwardsModifier,					// el modificador de la explosión -> si es 0 actúa directamente -> si es 1 mueve los objetos hacia arriba
 			forceMode						// el forceMode es el método para ejercer fuerza -> si se deja por defecto al añadir fuerza, en algunas circunstancias, no se mueve el objeto a pesar de que hay una fuerza aplicada sobre él. El ForceMode.Impulse tiene en cuenta la masa.

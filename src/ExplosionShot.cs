@@ -32,9 +32,7 @@ public class ExplosionShot : Shot
                 ParticleManager.Inst.Instantiate(effect, transform, effectOffset);
             }
 
-            Vector3 pos = transform.position;
-
-            ExplosionManager.Inst.AddExplosion(force, pos, radius, upwardsModifier, forceMode);
+            ExplosionManager.Inst.AddExplosion(force, transform.position, radius, upwardsModifier, forceMode);
 
             Destroy(gameObject);
             enabled = false;

@@ -32,8 +32,7 @@ public sealed class GameSave
     public int GetStars(string scene, int level)
     {
         string key = STARS_PREFIX + scene + level;
-        int val = PlayerPrefs.GetInt(key, 0);
-        return val;
+        return PlayerPrefs.GetInt(key, 0);
     }
 	
 	public void SetHighScore(string scene, float level, float score)
@@ -45,8 +44,7 @@ public sealed class GameSave
     public float GetHighScore(string scene, int level)
     {
         string key = HIGH_SCORE_PREFIX + scene + level;
-        float val = PlayerPrefs.GetFloat(key, 0);
-        return val;
+        return PlayerPrefs.GetFloat(key, 0);
     }
 	
     public void SetStars(string scene, int level, int stars)

@@ -163,8 +163,7 @@ public class LevelState : BehaviourBase
 
     private int GetFlyingBallCount()
     {
-        GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball");
-        return balls.Length;
+        return GameObject.FindGameObjectsWithTag("Ball").Length;
     }
 
     private void OnExit()

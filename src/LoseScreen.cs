@@ -15,7 +15,7 @@ public class LoseScreen : BehaviourBase
 	
 	private void AddButton (GameObject original, string message)
 	{
-		GUIPlaneButton b = original.AddComponent<GUIPlaneButton> () as GUIPlaneButton;
+		GUIPlaneButton b = original.AddComponent<GUIPlaneButton> ();
 		
 		b.useScreenPos = false;
 		b.messagee = gameObject;

@@ -30,7 +30,7 @@ public class MenuScreen : BehaviourBase
 		GUIUtil.AddPlaneButton (transform.Find ("btn_clear").gameObject, gameObject, "OnClear", new Vector3 (2, 0.25f, 0.25f));
 		GUIUtil.AddPlaneButton (transform.Find ("btn_story").gameObject, gameObject, "OnStory", new Vector3 (2, 0.25f, 0.25f));
 
-		anim = GetComponent<Animation> () as Animation;
+		anim = GetComponent<Animation> ();
 	}
 
 	public void FadeIn ()

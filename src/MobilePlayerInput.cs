@@ -42,7 +42,6 @@ public class MobilePlayerInput : PlayerInput {
 
     public Vector3 AimTarget()
     {
-        Vector3 mousePos = Input.mousePosition;
-        return mousePos;
+        return Input.mousePosition;
     }
 }

@@ -35,7 +35,7 @@ public class PauseMenu : BehaviourBase
 		GUIUtil.AddPlaneButton (btnMusic, gameObject, "OnMenuMusic", new Vector3 (4, 0.5f, 0.5f));
 		GUIUtil.AddPlaneButton (btnSound, gameObject, "OnMenuSound", new Vector3 (4, 0.5f, 0.5f));
 
-		anim = GetComponent<Animation> () as Animation;
+		anim = GetComponent<Animation> ();
 		state = anim ["Take 001"];
 		
 		hud = FindObjectOfType (typeof(HUD)) as HUD;

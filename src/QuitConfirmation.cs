@@ -20,7 +20,7 @@ public class QuitConfirmation : BehaviourBase
 		GUIUtil.AddPlaneButton (transform.Find ("btn_yes").gameObject, gameObject, "OnYes", new Vector3 (4, 0.5f, 0.5f));
 		GUIUtil.AddPlaneButton (transform.Find ("btn_no").gameObject, gameObject, "OnNo", new Vector3 (4, 0.5f, 0.5f));
 		
-		anim = GetComponent<Animation> () as Animation;
+		anim = GetComponent<Animation> ();
 		state = anim ["Take 001"];
 
 		FadeOut ();

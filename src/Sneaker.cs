@@ -58,7 +58,7 @@ public class Sneaker : BehaviourBase
 
         foreach (TargetBehaviorBone bone in FindObjectsOfType(typeof(TargetBehaviorBone)) as TargetBehaviorBone[])
         {
-            bone.mTarget = gameObject.GetComponent<Sneaker>().mMouth;
+            bone.mTarget = mMouth;
             bone.mTarget.position = bone.mTarget.localToWorldMatrix.MultiplyPoint3x4(Vector3.zero);
         }
 	}
@@ -233,8 +233,7 @@ public class Sneaker : BehaviourBase
 
 	float GetAngle(Vector3 pos)
 	{
-		float a = Mathf.Atan2(pos.z, pos.x);
-		return a;
+		return Mathf.Atan2(pos.z, pos.x);
 	}
 
 	float GetAngleDiff(float currentRads, float targetRads)

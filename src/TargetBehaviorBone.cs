@@ -56,8 +56,7 @@ public class TargetBehaviorBone : TargetBehavior
 			float dist = (targetPos-myTransform.position).magnitude;
 
             // Reducir tamaño de la pelota
-            Vector3 targetScale = Vector3.Lerp(myTransform.localScale, mTargetScale, Time.deltaTime * mSpeed);
-            myTransform.localScale = targetScale;
+            myTransform.localScale = Vector3.Lerp(myTransform.localScale, mTargetScale, Time.deltaTime * mSpeed);
 
             
 	
