@@ -330,7 +330,7 @@ public class CharacterControl : BehaviourBase
 			camRay.origin = camRay.GetPoint(distance);
 
 			RaycastHit hit;
-			int mask = 1 << 2;
+			int mask = Physics.IgnoreRaycastLayer;
 			mask = ~mask;
 			if (Physics.Raycast(camRay, out hit, float.PositiveInfinity, mask))
 			{

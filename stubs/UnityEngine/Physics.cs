@@ -85,7 +85,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		const int DefaultRaycastLayers = ~(1 << 2);
+		public const int IgnoreRaycastLayer = 1 << 2;
+		const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 		static readonly HashSet<KeyValuePair<Collider, Collider>> triggers = new HashSet<KeyValuePair<Collider, Collider>>();
 
