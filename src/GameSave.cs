@@ -35,7 +35,7 @@ public sealed class GameSave
         return PlayerPrefs.GetInt(key, 0);
     }
 	
-	public void SetHighScore(string scene, float level, float score)
+	public void SetHighScore(string scene, int level, float score)
     {
         string key = HIGH_SCORE_PREFIX + scene + level;
         PlayerPrefs.SetFloat(key, score);
